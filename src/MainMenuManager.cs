@@ -165,9 +165,11 @@ public class MainMenuManager : MonoBehaviour {
 
     public void MoreGames()
     {
+        Application.OpenURL("market://search?q=pub:" + Application.companyName);
     }
 
     public void RateUs()
     {
+        Application.OpenURL("market://details?id=" + Application.identifier);
     }
 }

@@ -391,7 +391,7 @@ public class Menu : MonoBehaviour
 	}
 
 	/// <summary>
-	/// EndlessMode is 1 for endless, 0 for story and 2 for knockout. It is saved before scene 1
+	/// EndlessMode is 1 for endless, 0 for story, 2 for knockout and 3 for traffic race. It is saved before scene 1
 	/// loads so the race can read it.
 	/// </summary>
 	public void EndlessStart(){
@@ -416,6 +416,8 @@ public class Menu : MonoBehaviour
 	}
 	public void trafficRace()
 	{
-
+		PlayerPrefs.SetInt("EndlessMode", 3);
+		AudioController.Instance.ButtonClickSound();
+		UnityEngine.SceneManagement.SceneManager.LoadScene(1); 
 	}
 }// script end

@@ -26,6 +26,8 @@ public static class Program
 	/// <summary>Opens the menu scene and runs its first frame.</summary>
 	public static void Begin()
 	{
+		Application.identifier = "com.example.game";
+		Application.companyName = "ExampleCompany";
 		Engine.Begin(scene => {
 			if (scene == 0)
 				Menu();

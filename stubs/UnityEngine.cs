@@ -237,7 +237,12 @@ namespace UnityEngine
 
 	public static class Application
 	{
+		public static string identifier, companyName;
+
 		public static void Quit() => Engine.Quit = true;
+
+		/// <summary>A plain stand-in for the device's browser: it writes a line with the URL.</summary>
+		public static void OpenURL(string url) => Console.WriteLine("open URL: " + url);
 	}
 
 	/// <summary>Kept in memory, and in a file once Load names one.</summary>

@@ -129,6 +129,14 @@ public class GameTests
 	}
 
 	[Fact]
+	public void StoreButtonsOpenThisGamesPages()
+	{
+		Begin();
+		Assert.Equal("open URL: market://details?id=" + Application.identifier + "\n", Do("click MainMenuManager RateUs"));
+		Assert.Equal("open URL: market://search?q=pub:" + Application.companyName + "\n", Do("click MainMenuManager MoreGames"));
+	}
+
+	[Fact]
 	public void AnInvalidLineIsRefusedAndTheGameGoesOn()
 	{
 		Begin();
@@ -191,7 +199,7 @@ public class GameTests
 	[Fact]
 	public void RaceModesSaveEndlessModeAndStoryChoosesALevel()
 	{
-		foreach (var (button, mode) in new[] { ("EndlessStart", 1), ("Knockout", 2) }) {
+		foreach (var (button, mode) in new[] { ("EndlessStart", 1), ("Knockout", 2), ("trafficRace", 3) }) {
 			Begin();
 			Assert.Equal("sound: click\n", Do("click Menu " + button));
 			Assert.Equal(mode, PlayerPrefs.GetInt("EndlessMode"));
