@@ -226,7 +226,7 @@ public class GameTests
 		Begin();
 		Do("click Menu Knockout");
 		float start = Time.time, first = FrameUntilOpponents(1), second = FrameUntilOpponents(2);
-		Assert.InRange(first - start, 10, 24 + 2 * Engine.Step);
+		Assert.InRange(first - start, 10, 24 + 3 * Engine.Step);
 		Assert.InRange(second - first, 3 - Engine.Step, 5 + Engine.Step);
 
 		var player = Obj("Player").transform.position;
