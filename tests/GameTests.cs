@@ -37,6 +37,8 @@ public class GameTests
 
 	static string[] Active(params string[] names) => names.Where(n => Obj(n).activeSelf).ToArray();
 
+	static string SoundIcon() => Obj("SoundButton").GetComponent<Image>().sprite.name;
+
 	static readonly string[] HomePanels = { "Home", "Settings", "BikeSelection", "ModeSelection", "LevelSelection", "Loading" };
 	static readonly string[] MenuPanels = { "menuPanel", "helpPanel", "LevelPanel", "SettingsPanel", "Modeselection", "envSelection" };
 	static readonly string[] Bikes = Enumerable.Range(1, 10).Select(i => "bike" + i).ToArray();
@@ -48,11 +50,11 @@ public class GameTests
 		Begin();
 		Assert.Equal(new[] { "Home" }, Active(HomePanels));
 		Assert.False(AudioListener.pause);
-		Assert.Equal("SoundOn", Obj("SoundButton").GetComponent<Image>().sprite.name);
+		Assert.Equal("SoundOn", SoundIcon());
 
 		Begin("Sound", 1);
 		Assert.True(AudioListener.pause);
-		Assert.Equal("SoundOff", Obj("SoundButton").GetComponent<Image>().sprite.name);
+		Assert.Equal("SoundOff", SoundIcon());
 	}
 
 	[Fact]
@@ -92,12 +94,12 @@ public class GameTests
 		Assert.Equal("", Do("click MainMenuManager Sounds"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Sound"));
 		Assert.True(AudioListener.pause);
-		Assert.Equal("SoundOff", Obj("SoundButton").GetComponent<Image>().sprite.name);
+		Assert.Equal("SoundOff", SoundIcon());
 
 		Assert.Equal("sound: click\n", Do("click MainMenuManager Sounds"));
 		Assert.Equal(0, PlayerPrefs.GetInt("Sound"));
 		Assert.False(AudioListener.pause);
-		Assert.Equal("SoundOn", Obj("SoundButton").GetComponent<Image>().sprite.name);
+		Assert.Equal("SoundOn", SoundIcon());
 	}
 
 	[Fact]
