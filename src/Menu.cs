@@ -359,17 +359,14 @@ public class Menu : MonoBehaviour
 	/// selection.
 	/// </summary>
 	public void GrassEnv(){
-		AudioController.Instance.ButtonClickSound();
 		PlayerPrefs.SetInt("GameMode", 1);
 		ModeChange();
 	}
 	public void DesertEnv(){
-		AudioController.Instance.ButtonClickSound();
 		PlayerPrefs.SetInt("GameMode", 2);
 		ModeChange();
 	}
 	public void CityEnv(){
-		AudioController.Instance.ButtonClickSound();
 		PlayerPrefs.SetInt("GameMode", 3);
 		ModeChange();
 	}
@@ -406,7 +403,6 @@ public class Menu : MonoBehaviour
 	public void StoryMode(){
 		PlayerPrefs.SetInt("EndlessMode", 0);
 		levelSelection();
-		AudioController.Instance.ButtonClickSound();
 		
 	}
 	public void Knockout(){

@@ -87,7 +87,7 @@ public class TrafficGenerator : MonoBehaviour {
     void GenerateFuel()
     {
         GameObject Fu = Instantiate(Fuel) as GameObject;
-        Fu.transform.position = new Vector3(TrafficPositionsX[Random.Range(0, TrafficPositionsX.Length - 1)], 0f, PlayerObj.transform.position.z + 250);
+        Fu.transform.position = new Vector3(TrafficPositionsX[Random.Range(0, TrafficPositionsX.Length)], 0f, PlayerObj.transform.position.z + 250);
     }
 	
 }//script end
