@@ -51,7 +51,7 @@ public class TrafficGenerator : MonoBehaviour {
     {
         // Needs at least ten traffic prefabs, because the index runs from 0 to 9.
         int randomTraffic = Random.Range(0, 10);
-        GameObject go = Instantiate(trafficCars[randomTraffic]) as GameObject;
+        GameObject go = Instantiate(trafficCars[randomTraffic]);
         go.transform.position = new Vector3(TrafficPositionsX[x], 0f, PlayerObj.transform.position.z + 200);
         
         // Cycles through the lanes in order and wraps to the first after the last.
@@ -64,7 +64,7 @@ public class TrafficGenerator : MonoBehaviour {
     void generateOpponents()
     {
 
-        GameObject go = Instantiate(Opponent) as GameObject;
+        GameObject go = Instantiate(Opponent);
         // Needs a scene object named "Player". The opponent appears 30 to 69 units ahead of it.
         go.transform.position = GameObject.Find("Player").transform.position;
         go.transform.position = new Vector3(Random.Range(-78.0f, -37.9f), go.transform.position.y, go.transform.position.z + Random.Range(30, 70));
@@ -73,7 +73,7 @@ public class TrafficGenerator : MonoBehaviour {
         // placed 100 to 149 units past the opponent and removed after 20 s.
         if (obson == true)
         {
-            GameObject go1 = Instantiate(trafficCars[Random.Range(0, 5)]) as GameObject;
+            GameObject go1 = Instantiate(trafficCars[Random.Range(0, 5)]);
             go1.transform.position = GameObject.Find("Player").transform.position;
             go1.transform.position = new Vector3(Random.Range(-75, -42), go.transform.position.y, go.transform.position.z + Random.Range(100, 150));
             Destroy(go1, 20.0f);
@@ -86,7 +86,7 @@ public class TrafficGenerator : MonoBehaviour {
 
     void GenerateFuel()
     {
-        GameObject Fu = Instantiate(Fuel) as GameObject;
+        GameObject Fu = Instantiate(Fuel);
         Fu.transform.position = new Vector3(TrafficPositionsX[Random.Range(0, TrafficPositionsX.Length)], 0f, PlayerObj.transform.position.z + 250);
     }
 	
